@@ -65,6 +65,7 @@ public class Object {
 			}
 		}
 		copy.transform.position = position;
+		copy.transform.rotation = rotation;
 		foreach (var b in map.Values.OfType<MonoBehaviour>()) Engine.Wake(b);
 		return copy;
 	}
@@ -282,7 +283,7 @@ public static class Engine {
 			calls.Remove(c);
 			if (!c.owner) continue;
 			if (c.routine != null) Resume(c.owner, c.routine); else Send(c.owner, c.method);
-			if (c.repeat > 0) Later(c.owner, c.method, null, c.time - Time.time + c.repeat, c.repeat);
+			if (c.repeat > 0) calls.Add((c.owner, c.method, null, c.time + c.repeat, c.repeat));
 		}
 		Time.time += step;
 		Input.down.Clear();
