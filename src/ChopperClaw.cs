@@ -6,7 +6,7 @@ public class ChopperClaw : MonoBehaviour {
 	public SpriteRenderer closedClaw;
 	
 	void Update() {
-		if (Input.GetKeyDown(KeyCode.Space) && activeObject) {
+		if (Input.GetKeyDown(KeyCode.Space) && activeObject && activeObject.transform.parent == transform) {
 			closedClaw.enabled = false;
 			openClaw.enabled = true;
 			

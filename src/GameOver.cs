@@ -8,13 +8,12 @@ public class GameOver : MonoBehaviour {
 	public GUIText beatHighScore;
 
 	void Awake () {
-		// TimeLimit writes high_score before last_score, so a new record arrives here as two equal
-		// values and takes the else branch.
-		int highScoreNum = PlayerPrefs.GetInt("high_score");
+		// The record from before the round, so that a tie is no new record.
+		int highScoreNum = PlayerPrefs.GetInt("previous_high_score");
 		int lastScore = PlayerPrefs.GetInt("last_score");
 
-		// If high score is greater than last score
-		if (lastScore < highScoreNum)
+		// If high score is not less than last score
+		if (lastScore <= highScoreNum)
 		{
 			noHighScore.enabled = true;
 			beatHighScore.enabled = false;

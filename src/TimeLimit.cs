@@ -52,6 +52,7 @@ public class TimeLimit : MonoBehaviour {
 			}
 			
 			PlayerPrefs.SetInt("last_score", tree_score);
+			PlayerPrefs.SetInt("previous_high_score", high_score);
 			
 			Application.LoadLevel("gameover");
 		}
