@@ -69,7 +69,7 @@ public class GameTests {
 		Scenes.Play("up 30");
 		Scenes.Play("space");
 		float y = tree.transform.position.y;
-		Scenes.Play("space 5");
+		Scenes.Play("5");
 		Assert.Null(tree.transform.parent);
 		Assert.NotNull(tree.GetComponent<BoxCollider2D>());
 		Assert.True(tree.transform.position.y < y);
@@ -149,13 +149,13 @@ public class GameTests {
 
 	[Fact]
 	public void GameOverShowsTheOutcomeAndSpacePlaysAgain() {
-		PlayerPrefs.SetInt("high_score", 50);
-		foreach (var (score, shown) in new[] { (50, "Final Karma Was 50"), (60, "YAY!! New High Score is 60") }) {
-			Start("game", "1");
-			Score.score = score;
-			Scenes.Play("3000");
-			Assert.Equal(shown, Label("High score").text);
-		}
+		PlayerPrefs.SetInt("previous_high_score", 50);
+		PlayerPrefs.SetInt("last_score", 10);
+		Start("gameover", "1");
+		Assert.Equal("Final Karma Was 10", Label("High score").text);
+		PlayerPrefs.SetInt("last_score", 60);
+		Start("gameover", "1");
+		Assert.Equal("YAY!! New High Score is 60", Label("High score").text);
 		Scenes.Play("space");
 		Assert.Equal("game", Engine.scene);
 	}

@@ -100,7 +100,6 @@ public class GameObject : Object {
 	public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
 	public Component AddComponent(Type type) {
-		if (type == typeof(Rigidbody2D) && rigidbody2D) return null;
 		var c = (Component)Activator.CreateInstance(type);
 		c.gameObject = this;
 		components.Add(c);
