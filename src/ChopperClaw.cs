@@ -15,7 +15,7 @@ public class ChopperClaw : MonoBehaviour {
 			Tree t = activeObject.GetComponent<Tree>();
 			t.hasDropped = true;
 			
-			Rigidbody2D rb = activeObject.AddComponent<Rigidbody2D>() as Rigidbody2D;
+			Rigidbody2D rb = activeObject.AddComponent<Rigidbody2D>();
 			rb.mass = 10.0f;
 			activeObject.AddComponent<BoxCollider2D>();
 			
@@ -59,7 +59,7 @@ public class ChopperClaw : MonoBehaviour {
 		closedClaw.enabled = true;
 		openClaw.enabled = false;
 		
-		obj.transform.parent = transform.gameObject.transform;
+		obj.transform.parent = transform;
 		obj.transform.localPosition = new Vector3(0.0f, -0.8f, 0.0f);
 		// Without its collider and body, the carried tree just follows the claw as a child; both
 		// are added back on release.

@@ -37,7 +37,7 @@ public class Ground : MonoBehaviour {
 			}
 			
 			// Make the tree
-			GameObject newTree = Instantiate(treePrefab, new Vector3(pos_x, -3, 0.0f), Quaternion.identity) as GameObject;
+			Instantiate(treePrefab, new Vector3(pos_x, -3, 0.0f), Quaternion.identity);
 			
 			// Pick new delay
 			spawnTime -= UnityEngine.Random.Range(0.0f, 1.0f);

@@ -29,7 +29,7 @@ public class Spawner : MonoBehaviour {
 		{
 			int index = Random.Range(0, objects.Length);
 			GameObject newObj = Instantiate(objects[index], transform.position, transform.rotation) as GameObject;
-			Bird newBird = newObj.gameObject.GetComponent<Bird>();
+			Bird newBird = newObj.GetComponent<Bird>();
 			// These are set after Instantiate, so the Bird's Awake has already run without them.
 			newBird.spawnLeft = spawnLeft;
 			newBird.spawnRight = spawnRight;

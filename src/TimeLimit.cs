@@ -26,7 +26,7 @@ public class TimeLimit : MonoBehaviour {
 		// The value is floored, so at 0.3 s elapsed it shows 59. Seconds are not zero-padded: 65
 		// shows as "1:5".
 		restSeconds = Mathf.FloorToInt(countDownSeconds - guiTime);
-		roundedRestSeconds = Mathf.CeilToInt( (float)restSeconds );
+		roundedRestSeconds = Mathf.CeilToInt( restSeconds );
 		displaySeconds = roundedRestSeconds % 60;
 		displayMinutes = roundedRestSeconds / 60;
 		

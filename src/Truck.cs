@@ -15,7 +15,7 @@ public class Truck : MonoBehaviour {
 	void OnTriggerEnter2D (Collider2D other) {
 		Debug.Log("OnTriggerEnter2D: Truck object -- " + other.tag);
 		
-		Tree t = ((GameObject)other.gameObject).GetComponent<Tree>();
+		Tree t = other.gameObject.GetComponent<Tree>();
 		if (t != null && t.hasDropped) {
 			// lastTree stops repeated trigger entries of one tree from scoring twice. The 123 only
 			// counts when the tree is below y = -1.
